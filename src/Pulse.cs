@@ -114,7 +114,11 @@ public class Pulse : MonoBehaviour
         }
         else if (STATE == STATE_COUNTDOWN)
         {
-
+            countdownTimer -= Time.deltaTime;
+            if (countdownTimer < 0)
+            {
+                STATE = STATE_PREGAME;
+            }
         } else if (STATE == STATE_GAME)
         {
             overallTimer += Time.deltaTime;
@@ -197,13 +201,6 @@ public class Pulse : MonoBehaviour
             countdownTimer = 5f;
         } else if (STATE == STATE_COUNTDOWN)
         {
-            // The countdown runs in OnGUI, which can be called several times per frame, so each
-            // frame can subtract deltaTime more than once.
-            countdownTimer -= Time.deltaTime;
-            if (countdownTimer < 0)
-            {
-                STATE = STATE_PREGAME;
-            }
             GUI.BeginGroup(new Rect(325, 75, 150,150), "READY", MyStyleBox);
             GUI.Label(new Rect(25, 25, 110,100), "" + (int)countdownTimer, MyStyleLabel);
             GUI.EndGroup();

@@ -27,6 +27,12 @@ public class PulseTests
             .Select(m => double.Parse(m.Groups[1].Value)).ToList();
     }
 
+    // The game time that heads the first line holding the text.
+    static double TimeOf(List<string> output, string text)
+    {
+        return double.Parse(output.Take(output.FindIndex(l => l.Contains(text))).Last(l => l.StartsWith("time ")).Substring(5));
+    }
+
     [Fact]
     public void ReadmeRoundGoesFromLevelSelectToReportAndRestarts()
     {
@@ -35,5 +41,16 @@ public class PulseTests
         Assert.Contains("Mode: 3", output);
         Assert.InRange(Totals(output).Single(), 8.95, 9.05);
         Assert.Equal(2, output.Count(l => l.EndsWith("Level Select")));
+    }
+
+    [Fact]
+    public void CountdownStepsOnceASecondAndStartsTheRoundAfterFive()
+    {
+        List<string> output = Play("click 300 285\nwait 6\n");
+        for (int n = 4; n > 0; n--)
+        {
+            Assert.Equal(TimeOf(output, "100) " + n) + 1, TimeOf(output, "100) " + (n - 1)), 1);
+        }
+        Assert.InRange(TimeOf(output, "Mode: 3"), 5, 5.05);
     }
 }
