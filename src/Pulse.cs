@@ -139,7 +139,7 @@ public class Pulse : MonoBehaviour
             audioSource.pitch = scaleNorm / 2f + 0.5f;
             light.range = (1 - scale) * 0.5f + 1;
             light.intensity = 1 - scale;
-            if (Input.GetButtonDown("Jump"))
+            if (Input.GetButtonDown("Jump") || Input.GetMouseButtonDown(0))
             {
                 // Scores against scaleNorm; a press at scaleNorm 0 gives diff 1 and a press at
                 // scaleNorm 1 gives 0, whatever the intro text says about the minimum.

@@ -23,15 +23,16 @@ while ((line = Console.ReadLine()) != null)
             Frame();
         }
     }
-    else if (words[0] == "space" || words[0] == "click")
+    else if (words[0] == "space")
     {
-        // As the project's input settings would, a click also puts the Jump button down.
-        if (words[0] == "click")
-        {
-            GUI.clickX = float.Parse(words[1]);
-            GUI.clickY = float.Parse(words[2]);
-        }
         Input.jumpDown = true;
+        Frame();
+    }
+    else if (words[0] == "click")
+    {
+        GUI.clickX = float.Parse(words[1]);
+        GUI.clickY = float.Parse(words[2]);
+        Input.mouseDown = true;
         Frame();
     }
 }
@@ -84,7 +85,7 @@ void Frame()
         Console.WriteLine("time " + (frame / 60f).ToString("0.000") + drawn);
         shown = drawn;
     }
-    Input.jumpDown = false;
+    Input.jumpDown = Input.mouseDown = false;
     frame++;
     if (Application.levelToLoad >= 0)
     {

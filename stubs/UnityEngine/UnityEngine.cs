@@ -145,8 +145,11 @@ namespace UnityEngine
     public static class Input
     {
         public static bool jumpDown;
+        public static bool mouseDown;
 
         public static bool GetButtonDown(string buttonName) => buttonName == "Jump" && jumpDown;
+
+        public static bool GetMouseButtonDown(int button) => button == 0 && mouseDown;
     }
 
     public static class Debug
