@@ -32,7 +32,6 @@ while ((line = Console.ReadLine()) != null)
     {
         GUI.clickX = float.Parse(words[1]);
         GUI.clickY = float.Parse(words[2]);
-        Input.mouseDown = true;
         Frame();
     }
 }
@@ -85,7 +84,7 @@ void Frame()
         Console.WriteLine("time " + (frame / 60f).ToString("0.000") + drawn);
         shown = drawn;
     }
-    Input.jumpDown = Input.mouseDown = false;
+    Input.jumpDown = false;
     frame++;
     if (Application.levelToLoad >= 0)
     {

@@ -145,11 +145,10 @@ namespace UnityEngine
     public static class Input
     {
         public static bool jumpDown;
-        public static bool mouseDown;
 
         public static bool GetButtonDown(string buttonName) => buttonName == "Jump" && jumpDown;
 
-        public static bool GetMouseButtonDown(int button) => button == 0 && mouseDown;
+        public static bool GetMouseButtonDown(int button) => button == 0 && GUI.clickX >= 0;
     }
 
     public static class Debug
